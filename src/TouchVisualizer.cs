@@ -158,14 +158,14 @@ public class TouchVisualizer : MonoBehaviour
     {
         if (State == Estate.HideFinger) yield break;
         State = Estate.HideFinger;
-        while (CanvasGroup.alpha > 0)
+        while (CanvasGroup.alpha > 0 && State == Estate.HideFinger)
         {
             // Alpha changes by frame time, so a full fade takes about one second at any frame
             // rate.
             CanvasGroup.alpha -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        // Disables the finger only if no touch started a fade-in during this fade-out.
+        // Disables the finger only if no touch started a fade-in, which ends this fade-out.
         if (State == Estate.HideFinger) 
         {
             State = Estate.None;
@@ -184,12 +184,12 @@ public class TouchVisualizer : MonoBehaviour
         if (State == Estate.ShowFinger) yield break;
         State = Estate.ShowFinger;
         Finger.enabled = true;
-        while (CanvasGroup.alpha < 1)
+        while (CanvasGroup.alpha < 1 && State == Estate.ShowFinger)
         {
             CanvasGroup.alpha += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        // Clears the state only if no fade-out took over meanwhile.
+        // Clears the state only if no fade-out took over, which ends this fade-in.
         if (State == Estate.ShowFinger)
         {
             State = Estate.None;

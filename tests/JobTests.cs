@@ -155,7 +155,9 @@ public class JobTests
         scene.Run("wait 1.5");
         Assert.Equal(1, visualizer.CanvasGroup.alpha);
         Assert.True(visualizer.Finger.enabled);
-        scene.Run("wait 2");
+        Continue(scene, "wait 1", "down 300 200", "up", "wait 1");
+        Assert.Equal(1, visualizer.CanvasGroup.alpha);
+        scene.Run("wait 2.5");
         Assert.False(visualizer.Finger.enabled);
         Assert.Equal(0, visualizer.CanvasGroup.alpha);
         Continue(scene, "StartVisualizeTouch", "EndVisualizeTouch");
